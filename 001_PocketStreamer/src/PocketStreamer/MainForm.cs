@@ -64,6 +64,7 @@ namespace PocketStreamer
 		[System.Runtime.InteropServices.DllImport("coredll")]
 		public static extern bool DestroyWindow (IntPtr hWnd);
 
+		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
 		public class ProcessInfo 
 		{
 			public IntPtr hProcess;

@@ -26,7 +26,7 @@ namespace StreamerServer
 				WMEncoderLib.IWMEncSource audioSource = sourceGroup.AddSource(WMEncoderLib.WMENC_SOURCE_TYPE.WMENC_AUDIO);
 				audioSource.SetInput("Default_Audio_Device", "Device", "");
 
-				sourceGroup.Profile = Application.StartupPath + "\\pocketprofile.prx";
+				sourceGroup.Profile = System.IO.Path.Combine(Application.StartupPath, "pocketprofile.prx");
 
 				WMEncoderLib.IWMEncBroadcast encBrd = WMP.Encoder.Broadcast;
 				encBrd.set_PortNumber(WMEncoderLib.WMENC_BROADCAST_PROTOCOL.WMENC_PROTOCOL_HTTP,8080);
