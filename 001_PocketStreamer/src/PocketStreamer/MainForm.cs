@@ -189,6 +189,7 @@ namespace PocketStreamer
 			this.toolBar1.Buttons.Add(this.wmpButton);
 			this.toolBar1.ImageList = this.imageList1;
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
+			this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			// 
 			// stopButton
 			//	
@@ -216,6 +217,8 @@ namespace PocketStreamer
 			this.currentPlaylist.Columns.Add(this.trackHeader);
 			this.currentPlaylist.FullRowSelect = true;
 			this.currentPlaylist.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
+			this.currentPlaylist.HideSelection = false;
+			this.currentPlaylist.MultiSelect = false;
 			this.currentPlaylist.Location = new System.Drawing.Point(20, 160);
 			this.currentPlaylist.Size = new System.Drawing.Size(200, 96);
 			this.currentPlaylist.View = System.Windows.Forms.View.Details;
@@ -257,6 +260,7 @@ namespace PocketStreamer
 			//	
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
 			this.BackColor = System.Drawing.Color.Navy;
+			this.ClientSize = new System.Drawing.Size(240, 294);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.label2);
 			this.Controls.Add(this.currentPlaylist);

@@ -9,6 +9,7 @@ namespace PocketStreamer
 		private System.Windows.Forms.Label label1;
 		private Microsoft.WindowsCE.Forms.InputPanel inputPanel1;
 		private System.Windows.Forms.MainMenu mainMenu1;
+		private System.Windows.Forms.MenuItem menuItemOK;
 
 		public SettingsForm(string host)
 		{
@@ -35,6 +36,16 @@ namespace PocketStreamer
 			this.label1 = new System.Windows.Forms.Label();
 			this.inputPanel1 = new Microsoft.WindowsCE.Forms.InputPanel();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
+			this.menuItemOK = new System.Windows.Forms.MenuItem();
+			// 
+			// mainMenu1
+			// 
+			this.mainMenu1.MenuItems.Add(this.menuItemOK);
+			// 
+			// menuItemOK
+			// 
+			this.menuItemOK.Text = "OK";
+			this.menuItemOK.Click += new System.EventHandler(this.menuItemOK_Click);
 			// 
 			// hostAddress
 			// 
@@ -57,6 +68,11 @@ namespace PocketStreamer
 
 		}
 		#endregion
+
+		private void menuItemOK_Click(object sender, System.EventArgs e)
+		{
+			this.DialogResult = DialogResult.OK;
+		}
 
 		private void hostAddress_GotFocus(object sender, System.EventArgs e)
 		{

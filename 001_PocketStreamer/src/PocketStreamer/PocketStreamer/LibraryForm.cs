@@ -57,8 +57,7 @@ namespace PocketStreamer
 			//
 			try
 			{
-				libraryPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-				libraryPath += "\\library.xml";
+				libraryPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "library.xml");
 				if( File.Exists( libraryPath ) )
 				{
 					XmlTextReader reader = new XmlTextReader( libraryPath );
@@ -101,6 +100,7 @@ namespace PocketStreamer
 			this.toolBar1.Buttons.Add(this.syncButton);
 			this.toolBar1.ImageList = this.imageList1;
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
+			this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			// 
 			// imageList1
 			// 
@@ -170,6 +170,7 @@ namespace PocketStreamer
 			// 
 			// LibraryForm
 			// 
+			this.ClientSize = new System.Drawing.Size(240, 294);
 			this.Controls.Add(this.tabControl1);
 			this.Controls.Add(this.toolBar1);
 			this.MinimizeBox = false;
@@ -308,7 +309,7 @@ namespace PocketStreamer
 					return;
 				}
 			}
-			DialogResult = DialogResult.OK;
+			DialogResult = DialogResult.Yes;
 		}
 
 		private void toolBar1_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)

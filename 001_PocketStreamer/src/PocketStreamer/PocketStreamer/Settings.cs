@@ -15,8 +15,7 @@ namespace AppSettings
 		
 		static Settings()
 		{
-			m_settingsPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-			m_settingsPath += "\\Settings.xml";
+			m_settingsPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Settings.xml");
 			if(!File.Exists(m_settingsPath))
 			{
 				throw new FileNotFoundException( m_settingsPath + " could not be found." );
