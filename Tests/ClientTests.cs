@@ -116,7 +116,7 @@ namespace PocketStreamerTests
 			File.Delete(cache);
 			using (LibraryForm library = new LibraryForm("localhost"))
 			{
-				Assert.Equal(0, Tree(library, "audioTreeView").Nodes.Count);
+				Assert.Empty(Tree(library, "audioTreeView").Nodes);
 				Click(Toolbar(library), 0);
 				Assert.Equal("John Coltrane\\Blue Train\\Moment's Notice", Tree(library, "audioTreeView").Nodes[0].Nodes[0].Nodes[1].FullPath);
 				Assert.Equal("Evening", Tree(library, "playlistsTreeView").Nodes[0].Text);
