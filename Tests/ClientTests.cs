@@ -86,7 +86,7 @@ namespace PocketStreamerTests
 			{
 				dialog = delegate(Form settings)
 				{
-					((TextBox)Server.Get(settings, "hostAddress")).Text = "desktop";
+					((TextBox)Server.Get(settings, "hostAddress")).Text = "R&D";
 					settings.Menu.MenuItems[0].PerformClick();
 				};
 				form.Menu.MenuItems[1].MenuItems[0].PerformClick();
@@ -95,7 +95,7 @@ namespace PocketStreamerTests
 			{
 				AppDomain next = AppDomain.CreateDomain("next start", null, AppDomain.CurrentDomain.SetupInformation);
 				next.DoCallBack(ReadHost);
-				Assert.Equal("desktop", next.GetData("host"));
+				Assert.Equal("R&D", next.GetData("host"));
 			}
 			finally
 			{

@@ -41,7 +41,7 @@ namespace AppSettings
 				writer.WriteRaw(m_settings.GetKey(i));
 				writer.WriteEndAttribute();
 				writer.WriteStartAttribute("value", String.Empty);
-				writer.WriteRaw(m_settings.Get(i));
+				writer.WriteString(m_settings.Get(i));
 				writer.WriteEndAttribute();
 				writer.WriteEndElement();
 			}
