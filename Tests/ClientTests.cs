@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Remoting.Channels;
 using System.Windows.Forms;
 using PocketStreamer;
 using Xunit;
@@ -255,10 +256,37 @@ namespace PocketStreamerTests
 			{
 				Server.Wmp("Encoder").SetValue(null, encoder);
 			}
-			Assert.Equal(2, messages.Count);
+
+			// the server goes away once the encoder has started, before the player is called
+			IChannel channel = ChannelServices.GetChannel("http");
+			WMEncoderLib.IWMEncoder running = (WMEncoderLib.IWMEncoder)Server.Wmp("Encoder").GetValue(null);
+			System.Threading.Thread closer = new System.Threading.Thread(delegate()
+			{
+				DateTime end = DateTime.Now.AddSeconds(10);
+				while (running.RunState != WMEncoderLib.WMENC_ENCODER_STATE.WMENC_ENCODER_RUNNING && DateTime.Now < end) System.Threading.Thread.Sleep(10);
+				System.Threading.Thread.Sleep(1000); // Start's answer reaches the client, which then waits 3 s
+				ChannelServices.UnregisterChannel(channel);
+			});
+			closer.Start();
+			try
+			{
+				using (MainForm form = new MainForm())
+				{
+					Click(Toolbar(form), 0);
+				}
+			}
+			finally
+			{
+				closer.Join();
+				((IChannelReceiver)channel).StartListening(null);
+				ChannelServices.RegisterChannel(channel, false);
+				running.Stop();
+			}
+			Assert.Equal(3, messages.Count);
 			Assert.Equal("Communication error: Cannot find server at address [::1]", messages[0]);
 			Assert.StartsWith("Server error: Failed to start the encoder.\r\n", messages[1]);
 			Assert.Contains("Failed to start the encoder.", messages[1].Substring(40));
+			Assert.Equal("Communication error: Cannot find server at address localhost", messages[2]);
 		}
 	}
 }

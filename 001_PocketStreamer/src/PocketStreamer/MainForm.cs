@@ -358,7 +358,13 @@ namespace PocketStreamer
 			}
 			catch(System.Net.WebException)
 			{
-				encoder.Stop();
+				try
+				{
+					encoder.Stop();
+				}
+				catch(System.Net.WebException)
+				{
+				}
 				MessageBox.Show("Cannot find server at address " + host, "Communication error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
