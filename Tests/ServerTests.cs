@@ -96,9 +96,12 @@ namespace PocketStreamerTests
 			encoder.Start();
 			encoder.Start();
 			encoder.Stop();
-			Assert.Equal("Windows Media Encoder: running, source group SG_1, input Default_Audio_Device, profile "
+			encoder.Start();
+			encoder.Stop();
+			string run = "Windows Media Encoder: running, source group SG_1, input Default_Audio_Device, profile "
 				+ Path.Combine(Application.StartupPath, "pocketprofile.prx") + ", WMENC_PROTOCOL_HTTP port 8080\n"
-				+ "Windows Media Encoder: stopped\n", Server.TakeLog());
+				+ "Windows Media Encoder: stopped\n";
+			Assert.Equal(run + run, Server.TakeLog());
 
 			object created = Server.Wmp("Encoder").GetValue(null);
 			Server.Wmp("Encoder").SetValue(null, null);

@@ -1,7 +1,8 @@
 // Stand-in for Windows Media Encoder (WMEncoderLib), a host that cannot run here: only what
 // StreamerServer calls. It keeps the run state and what the code set, and Start and Stop write
-// to standard output what the encoder would broadcast.
+// to standard output what the encoder would broadcast. Its source groups are named, one to a name.
 using System;
+using System.Collections;
 
 namespace WMEncoderLib
 {
@@ -38,7 +39,9 @@ namespace WMEncoderLib
 
 	public interface IWMEncSourceGroupCollection
 	{
+		int Count { get; }
 		IWMEncSourceGroup Add(string name);
+		void Remove(string name);
 	}
 
 	public interface IWMEncSourceGroup
@@ -77,7 +80,7 @@ namespace WMEncoderLib
 	public class WMEncoder : IWMEncoder, IWMEncSourceGroupCollection, IWMEncBroadcast
 	{
 		private WMENC_ENCODER_STATE state = WMENC_ENCODER_STATE.WMENC_ENCODER_STOPPED;
-		private SourceGroup sourceGroup;
+		private SortedList sourceGroups = new SortedList();
 		private WMENC_BROADCAST_PROTOCOL protocol;
 		private int port;
 
@@ -96,10 +99,21 @@ namespace WMEncoderLib
 			get { return this; }
 		}
 
+		public int Count
+		{
+			get { return sourceGroups.Count; }
+		}
+
 		public IWMEncSourceGroup Add(string name)
 		{
-			sourceGroup = new SourceGroup(name);
+			SourceGroup sourceGroup = new SourceGroup(name);
+			sourceGroups.Add(name, sourceGroup); // throws when the name is taken
 			return sourceGroup;
+		}
+
+		public void Remove(string name)
+		{
+			sourceGroups.Remove(name);
 		}
 
 		public void set_PortNumber(WMENC_BROADCAST_PROTOCOL protocol, int port)
@@ -111,7 +125,7 @@ namespace WMEncoderLib
 		public void Start()
 		{
 			state = WMENC_ENCODER_STATE.WMENC_ENCODER_RUNNING;
-			Console.WriteLine("Windows Media Encoder: running, {0}, {1} port {2}", sourceGroup, protocol, port);
+			Console.WriteLine("Windows Media Encoder: running, {0}, {1} port {2}", sourceGroups.GetByIndex(0), protocol, port);
 		}
 
 		public void Stop()

@@ -20,6 +20,7 @@ namespace StreamerServer
 				if (WMP.Encoder.RunState == WMEncoderLib.WMENC_ENCODER_STATE.WMENC_ENCODER_RUNNING) return;
 
 				WMEncoderLib.IWMEncSourceGroupCollection sourceGroupCollection = WMP.Encoder.SourceGroupCollection;
+				if (sourceGroupCollection.Count > 0) sourceGroupCollection.Remove("SG_1");
 			
 				WMEncoderLib.IWMEncSourceGroup sourceGroup = sourceGroupCollection.Add("SG_1");
 
