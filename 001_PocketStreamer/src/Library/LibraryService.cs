@@ -38,15 +38,15 @@ namespace PocketStreamer.Library {
             "tAlbumArt", RequestNamespace="http://schemas.microsoft.com/clr/nsassem/StreamerServer.Library/StreamerServer", ResponseNamespace="http://schemas.microsoft.com/clr/nsassem/StreamerServer.Library/StreamerServer" +
             "")]
         [return: System.Xml.Serialization.SoapElementAttribute("return")]
-        public string GetAlbumArt(string contentID) {
+        public string GetAlbumArt(string title) {
             object[] results = this.Invoke("GetAlbumArt", new object[] {
-                        contentID});
+                        title});
             return ((string)(results[0]));
         }
         
-        public System.IAsyncResult BeginGetAlbumArt(string contentID, System.AsyncCallback callback, object asyncState) {
+        public System.IAsyncResult BeginGetAlbumArt(string title, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("GetAlbumArt", new object[] {
-                        contentID}, callback, asyncState);
+                        title}, callback, asyncState);
         }
         
         public string EndGetAlbumArt(System.IAsyncResult asyncResult) {

@@ -53,14 +53,14 @@ namespace PocketStreamer.Player {
         [System.Web.Services.Protocols.SoapRpcMethodAttribute("http://schemas.microsoft.com/clr/nsassem/StreamerServer.Player/StreamerServer#Pl" +
             "ayTrack", RequestNamespace="http://schemas.microsoft.com/clr/nsassem/StreamerServer.Player/StreamerServer", ResponseNamespace="http://schemas.microsoft.com/clr/nsassem/StreamerServer.Player/StreamerServer" +
             "")]
-        public void PlayTrack(string contentID) {
+        public void PlayTrack(string title) {
             this.Invoke("PlayTrack", new object[] {
-                        contentID});
+                        title});
         }
         
-        public System.IAsyncResult BeginPlayTrack(string contentID, System.AsyncCallback callback, object asyncState) {
+        public System.IAsyncResult BeginPlayTrack(string title, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("PlayTrack", new object[] {
-                        contentID}, callback, asyncState);
+                        title}, callback, asyncState);
         }
         
         public void EndPlayTrack(System.IAsyncResult asyncResult) {

@@ -35,11 +35,11 @@ namespace StreamerServer
 			}
 		}
 
-		public void PlayTrack(string contentID)
+		public void PlayTrack(string title)
 		{
 			try
 			{
-				Microsoft.MediaPlayer.Interop.IWMPPlaylist songs = WMP.Player.mediaCollection.getByAttribute("Title", contentID);
+				Microsoft.MediaPlayer.Interop.IWMPPlaylist songs = WMP.Player.mediaCollection.getByAttribute("Title", title);
 				WMP.Player.currentPlaylist = songs;
 			}
 			catch (Exception err)
