@@ -101,7 +101,6 @@ namespace Microsoft.MediaPlayer.Interop
 		int count { get; }
 		string name { get; }
 		IWMPMedia this[int index] { get; }
-		string getItemInfo(string attribute);
 	}
 
 	public interface IWMPPlaylistArray
@@ -170,12 +169,6 @@ namespace Microsoft.MediaPlayer.Interop
 		public IWMPMedia this[int index]
 		{
 			get { return (IWMPMedia)items[index]; }
-		}
-
-		// the stand-in keeps no attributes on playlists
-		public string getItemInfo(string attribute)
-		{
-			return "";
 		}
 	}
 

@@ -148,7 +148,6 @@ namespace StreamerServer
 					XmlAttribute nameAttribute = libraryXml.CreateAttribute("name");
 					Microsoft.MediaPlayer.Interop.IWMPPlaylist playlist = playlists.Item(i);
 					nameAttribute.Value = playlist.name;
-					string playlistType = playlist.getItemInfo("WM/MediaClassPrimaryID");
 					playlistElement.Attributes.Append(nameAttribute);
 					
 					// append it to the playlists element
